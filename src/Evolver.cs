@@ -238,6 +238,7 @@ public class Evolver : MonoBehaviour
             }
             else
             {
+                newHighestGen = false;
                 for (int i = 0; i < 3; i++)
                 {
                     stats[i] = gameStatus.GetGenStat(generation, i);
