@@ -55,7 +55,7 @@ public class ChangeArea : MonoBehaviour
         // Ends on exact equality, which MoveTowards reaches because it never overshoots.
         while (new Vector2(transform.position.x, transform.position.y) != targetPos)
         {
-            transform.position = Vector2.MoveTowards(transform.position, targetPos, Time.deltaTime * speed);
+            transform.position = Vector3.MoveTowards(transform.position, new Vector3(targetPos.x, targetPos.y, transform.position.z), Time.deltaTime * speed);
 
             yield return new WaitForSeconds(0.01f);
         }
@@ -82,8 +82,8 @@ public class ChangeArea : MonoBehaviour
         {
             prevButton.GetComponent<Button>().interactable = true;
         }
-        // A new coroutine starts on every click while earlier ones can still be running; all of
-        // them head for targets built from the same page field.
+        // A slide still running is stopped, so only the newest target pulls the camera.
+        StopAllCoroutines();
         StartCoroutine(ChangePage());
     }
 
@@ -109,15 +109,16 @@ public class ChangeArea : MonoBehaviour
         {
             prevButton.GetComponent<Button>().interactable = true;
         }
+        StopAllCoroutines();
         StartCoroutine(ChangePage());
     }
 
     /// <summary>
-    /// Despite the name this sets maxPage outright. It does not move the view.
+    /// Raises maxPage to p; a lower p leaves it. It does not move the view.
     /// </summary>
     public void IncreaseMaxPage(int p)
     {
-        maxPage = p;
+        maxPage = Mathf.Max(maxPage, p);
         if (page >= maxPage)
         {
             Debug.Log("No longer Interactable");

@@ -40,7 +40,7 @@ public class Evolver : MonoBehaviour
     /// Indexed by generation; each entry holds the seven sprite variants chosen by
     /// GameStatus.getGenSpriteIndex.
     /// </summary>
-    public array[] generationSpritesArray = new array[5];
+    public array[] generationSpritesArray = new array[11];
 
     Collider2D currentCollision;
     Vector2 targetPos;

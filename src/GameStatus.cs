@@ -9,11 +9,11 @@ public class GameStatus : MonoBehaviour
 {
     GenInfoUI genInfoUI;
     //variables:
-    [SerializeField] int [] genSpriteIndex = new int[5];
+    [SerializeField] int [] genSpriteIndex = new int[11];
     [SerializeField] Text currencyText;//currency text UI
     [SerializeField] double currency;//currency collected, maximum decided by variable type
     [SerializeField] float highestGeneration;
-    public array [] generationStats = new array [5];
+    public array [] generationStats = new array [11];
 
     void Start()
     {
@@ -49,7 +49,7 @@ public class GameStatus : MonoBehaviour
     public void SetGenStat(int gen, int stat, float value)
     {
         Debug.Log("Setting stat #" + stat + " of generation " + gen + " to " + value);
-        // Throws if gen is outside generationStats, which has 5 entries by default.
+        // Throws if gen is outside generationStats, which has one entry per generation from 0 to 10.
         generationStats[gen].stat[stat] = value;
     }
 

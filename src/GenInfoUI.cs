@@ -34,6 +34,7 @@ public class GenInfoUI : MonoBehaviour
 
     public void ToggleGenInfo()
     {
+        StopAllCoroutines();
         StartCoroutine(ToggleMenu());
     }
 

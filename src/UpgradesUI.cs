@@ -22,6 +22,7 @@ public class UpgradesUI : MonoBehaviour
 
     public void ToggleUpgrades()
     {
+        StopAllCoroutines();
         StartCoroutine(ToggleMenu());
     }
 

@@ -154,25 +154,31 @@ public class GameTests
     }
 
     [Fact]
-    public void AGenerationFourRecordMovesTheBeingAndTheCameraToAreaOne()
+    public void AGenerationFiveRecordMovesTheBeingAndTheCameraToAreaOne()
     {
         Button next = GameObject.Find("Next").GetComponent<Button>();
         Button previous = GameObject.Find("Previous").GetComponent<Button>();
         Transform camera = Object.FindObjectOfType<Camera>().transform;
         List<Evolver> beings = Hatch(2);
         Assert.False(next.interactable || previous.interactable);
-        beings.ForEach(b => Engine.Set(b, "generation", 3));
-        Engine.Set(status, "highestGeneration", 3f);
+        beings.ForEach(b => Engine.Set(b, "generation", 4));
+        Engine.Set(status, "highestGeneration", 4f);
         Drag(beings[0], Screen(beings[1]));
         Example.Press("Strength");
         Example.Wait(1);
-        Assert.Equal(6, camera.position.x);
+        Assert.Equal((6, -10), (camera.position.x, camera.position.z));
+        Assert.Equal("gen5-1", Sprite(beings[0]));
         Assert.InRange(beings[0].transform.position.x, 3.75f, 8.25f);
         Assert.True(previous.interactable && !next.interactable);
         Example.Press("Previous");
         Example.Wait(1);
         Assert.Equal(0, camera.position.x);
         Assert.True(next.interactable && !previous.interactable);
+        // a click before the slide ends turns the camera back
+        Example.Press("Next");
+        Example.Press("Previous");
+        Example.Wait(2);
+        Assert.Equal(0, camera.position.x);
     }
 
     [Fact]
@@ -183,11 +189,18 @@ public class GameTests
         Example.Press("Luck");
         Engine.Set(beings[0], "generation", 3);
         Engine.Set(beings[2], "generation", 3);
-        Engine.Set(status, "highestGeneration", 4f);
+        Engine.Set(status, "highestGeneration", 7f);
+        Object.FindObjectOfType<ChangeArea>().IncreaseMaxPage(2);
         Drag(beings[0], Screen(beings[2]));
         Example.Wait(1);
         Assert.InRange(beings[0].transform.position.x, 3.75f, 8.25f);
         Assert.Equal(0, Object.FindObjectOfType<Camera>().transform.position.x);
+        // a known generation keeps the higher maxPage
+        Example.Press("Next");
+        Example.Wait(1);
+        Example.Press("Next");
+        Example.Wait(1);
+        Assert.Equal(12, Object.FindObjectOfType<Camera>().transform.position.x);
     }
 
     [Fact]
@@ -218,6 +231,11 @@ public class GameTests
             Example.Press("GenInfo");
             Example.Wait(1);
         }
+        // pressed again while sliding, the panel turns back
+        Example.Press("Upgrades");
+        Example.Press("Upgrades");
+        Example.Wait(1);
+        Assert.Equal(0, upgrades.position.y);
     }
 
     [Fact]

@@ -132,6 +132,11 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public static int Max(int a, int b)
+        {
+            return Math.Max(a, b);
+        }
+
         public static float Pow(float f, float p)
         {
             return (float)Math.Pow(f, p);
