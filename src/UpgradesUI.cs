@@ -16,7 +16,7 @@ public class UpgradesUI : MonoBehaviour
         yPosition[1] = 0;
 
         // Also pins x to 0, unlike GenInfoUI, which keeps its x.
-        transform.position = new Vector2(0, -10);
+        transform.position = new Vector2(0, yPosition[0]);
         
     }
 
