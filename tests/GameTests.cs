@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// One test a job of ../shared/jobs.md, then the rules they rest on. The scene is shared: one class, run in turn.
+// One test for each thing the player can do, then the rules they rest on. The scene is shared: one class, run in turn.
 public class GameTests
 {
     GameStatus status;
